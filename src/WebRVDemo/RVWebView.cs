@@ -108,7 +108,7 @@ namespace WebRVDemo
         private void StartSdk(string appID, string appUserId)
         {
             // dorviRel-hosted sample Javascript. In turn, this uses the dorviRel SDK and exposes a series of functions for use in hosting context.
-            string sampleBase = "https://static.adsample.example/ms/ms_app_sample.html";
+            string sampleBase = Environment.GetEnvironmentVariable("WEBRV_SAMPLE_BASE") ?? "https://static.adsample.example/ms/ms_app_sample.html";
 
             // Any of these optional dorviRel parameters can be passed to set user/ app ids for ad records file.
             string applicationKey = "applicationKey=" + appID;
