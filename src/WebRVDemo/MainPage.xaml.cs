@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Runtime.InteropServices.WindowsRuntime;
+using System.Threading;
 using Windows.Foundation;
 using Windows.Foundation.Collections;
 using Windows.UI.Popups;
@@ -18,6 +19,8 @@ namespace WebRVDemo
     {
         // RVWebView instance which will control loading, closing and events for the dorviRel.
         private RVWebView mainWebView;
+        // Only one MessageDialog may be open at a time, so each SDK response waits for the one before it to close.
+        private readonly SemaphoreSlim dialogOpen = new SemaphoreSlim(1);
 
         // Constructor for our Page.
         public MainPage()
@@ -112,7 +115,15 @@ namespace WebRVDemo
         private async void ShowSdkResponse(string msg)
         {
             var message = new MessageDialog(msg);
-            await message.ShowAsync();
+            await dialogOpen.WaitAsync();
+            try
+            {
+                await message.ShowAsync();
+            }
+            finally
+            {
+                dialogOpen.Release();
+            }
         }
     }
 }

@@ -64,17 +64,25 @@ namespace Windows.UI
 
 namespace Windows.UI.Popups
 {
+    using Windows.UI.Xaml;
+
     public sealed class MessageDialog
     {
+        private static Window openIn;
         private readonly string content;
 
         public MessageDialog(string content) => this.content = content;
 
-        // There is no screen: the dialog's content is one line on standard output.
+        // There is no screen: the dialog's content is one line on standard output. As on Windows, a window has
+        // one dialog open at most; it closes on the window's loop, as if its button were clicked at once.
         public Task ShowAsync()
         {
+            if (openIn == Window.Current) throw new UnauthorizedAccessException("Access is denied.");
+            openIn = Window.Current;
             Console.WriteLine(content);
-            return Task.CompletedTask;
+            var closed = new TaskCompletionSource();
+            Window.Current.Post(() => { openIn = null; closed.SetResult(); });
+            return closed.Task;
         }
     }
 }

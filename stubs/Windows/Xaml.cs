@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Xml.Linq;
 using Windows.ApplicationModel;
 using Windows.ApplicationModel.Activation;
@@ -19,13 +20,20 @@ namespace Windows.UI.Xaml
         public event EventHandler<SuspendingEventArgs> Suspending;
 
         // Creates the app in a new window, launches it, runs the window until standard input ends, then suspends it.
+        // Awaits on the window's thread carry on in its loop, and so do the errors of async void methods.
         public static void Start(Func<object, Application> callback)
         {
+            SynchronizationContext previous = SynchronizationContext.Current;
             Window.Current = new Window();
-            Application app = callback(null);
-            app.OnLaunched(new LaunchActivatedEventArgs { Arguments = string.Join(" ", Environment.GetCommandLineArgs().Skip(1)) });
-            Window.Current.Run();
-            app.Suspending?.Invoke(app, new SuspendingEventArgs());
+            SynchronizationContext.SetSynchronizationContext(new WindowSynchronizationContext(Window.Current));
+            try
+            {
+                Application app = callback(null);
+                app.OnLaunched(new LaunchActivatedEventArgs { Arguments = string.Join(" ", Environment.GetCommandLineArgs().Skip(1)) });
+                Window.Current.Run();
+                app.Suspending?.Invoke(app, new SuspendingEventArgs());
+            }
+            finally { SynchronizationContext.SetSynchronizationContext(previous); }
         }
 
         protected virtual void OnLaunched(LaunchActivatedEventArgs args) { }
@@ -98,6 +106,15 @@ namespace Windows.UI.Xaml
                 : element is ContentControl { Content: FrameworkElement content } ? new[] { content } : Enumerable.Empty<object>();
             return children.SelectMany(Elements).Prepend(element);
         }
+    }
+
+    internal sealed class WindowSynchronizationContext : SynchronizationContext
+    {
+        private readonly Window window;
+
+        internal WindowSynchronizationContext(Window window) => this.window = window;
+
+        public override void Post(SendOrPostCallback callback, object state) => window.Post(() => callback(state));
     }
 
     public class FrameworkElement
