@@ -90,7 +90,15 @@ namespace WebRVDemo
             // Adds the dorviRel webview to our container. Bare HTML and Javascript are loaded anticipatorily so that the actual ad play and display is near instantaneous. One webview can be reused, but should only show one ad at a time.
             AddRVToContainer();
             string[] args = new string[] { $"showRV()" };
-            await webView.InvokeScriptAsync("eval", args);
+            try
+            {
+                await webView.InvokeScriptAsync("eval", args);
+            }
+            catch (Exception e)
+            {
+                // The SDK page has not loaded, or its script failed: an error, not a crash of the app.
+                OnError?.Invoke(webView, new WebRVEventArgs($"Script error: {e.Message}"));
+            }
         }
 
         /// <summary>
@@ -101,7 +109,14 @@ namespace WebRVDemo
         {
             // Anticipatory Javascript function to update dorviRel settings, without reloading the source HTML. The app key is passed as an argument, not as script text.
             string[] args = new string[] { appID ?? string.Empty };
-            await webView.InvokeScriptAsync("updateRV", args);
+            try
+            {
+                await webView.InvokeScriptAsync("updateRV", args);
+            }
+            catch (Exception e)
+            {
+                OnError?.Invoke(webView, new WebRVEventArgs($"Script error: {e.Message}"));
+            }
         }
 
         // Call to reload dorviRel HTML and Javascript, before any ads are shown.

@@ -19,7 +19,8 @@ namespace Windows.UI.Xaml.Controls
     public sealed class WebView : FrameworkElement
     {
         private readonly Window window = Window.Current;
-        private Engine engine;
+        // A blank page, until a page loads.
+        private Engine engine = new Engine();
 
         public WebView(WebViewExecutionMode executionMode) { }
 

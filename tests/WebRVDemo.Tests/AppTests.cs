@@ -29,6 +29,17 @@ namespace WebRVDemo.Tests
         }
 
         [Fact]
+        public void ShowAdAndUpdateAppIdWithoutTheSdkPageAreErrors()
+        {
+            Assert.Equal(new[]
+            {
+                "SDK initialization failed with status: NotFound",
+                "Script error: showRV is not defined",
+                "Script error: Can only invoke functions",
+            }, Run(Path.Combine(AppContext.BaseDirectory, "missing.html"), "Show Ad", "Update App ID"));
+        }
+
+        [Fact]
         public void ShowAdPlaysTheAd()
         {
             Assert.Equal(new[]
