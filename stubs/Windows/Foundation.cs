@@ -2,6 +2,7 @@
 // Windows.System, Windows.UI, Windows.Web): only the types and members that the app uses, on Linux.
 using System;
 using System.Threading.Tasks;
+using Windows.UI.Xaml;
 
 namespace System.Runtime.InteropServices.WindowsRuntime { }
 
@@ -64,8 +65,6 @@ namespace Windows.UI
 
 namespace Windows.UI.Popups
 {
-    using Windows.UI.Xaml;
-
     public sealed class MessageDialog
     {
         private static Window openIn;
